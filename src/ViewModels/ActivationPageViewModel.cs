@@ -1,4 +1,3 @@
-using NetSparkle;
 using Soft_Hub.ViewModels.Commands;
 using Soft_Hub.ViewModels.Base;
 using Soft_Hub.Models.PageModels;

@@ -1,4 +1,3 @@
-using Soft_Hub.Models.Constants;
 using Soft_Hub.Models.Logger;
 using Soft_Hub.Models.PageModels;
 using Soft_Hub.Models.WebModels;

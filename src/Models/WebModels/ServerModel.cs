@@ -1,7 +1,6 @@
 using Soft_Hub.Models.Classes;
 using Soft_Hub.Models.OtherModels;
 using Soft_Hub.Models.Settings;
-using Soft_Hub.Models.ProductsModels;
 using Soft_Hub.Models.SecurityModels;
 using System.Collections.Generic;
 using System.Linq;
