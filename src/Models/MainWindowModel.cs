@@ -30,7 +30,7 @@ namespace Soft_Hub.Models
             // If the download returns null the field stays null and the next call tries again.
             if (logoImage == null)
             {
-                var link = "https://updates.example/SoftHub" + "/Images/SoftHub/logo.png";
+                var link = System.Configuration.ConfigurationManager.ConnectionStrings["UpdatesPath"].ConnectionString + "/Images/SoftHub/logo.png";
 
                 logoImage = await WebHelper.DownloadImageAsync(link);
             }

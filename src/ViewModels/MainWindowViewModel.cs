@@ -212,7 +212,7 @@ namespace Soft_Hub.ViewModels
 
             UIFactory uiFactory = new UIFactory() { HideReleaseNotes = true, HideRemindMeLaterButton = true, HideSkipButton = true };
 
-            new SparkleUpdater("https://downloads.example/SoftHub/Apps/SoftHub/appcast.xml", new Ed25519Checker(SecurityMode.Unsafe)) { UIFactory = uiFactory, RelaunchAfterUpdate = false, CustomInstallerArguments = "", ShowsUIOnMainThread = true, LogWriter = new LogWriter(true) }.StartLoop(true, true);
+            new SparkleUpdater(System.Configuration.ConfigurationManager.ConnectionStrings["DownloadsPath"].ConnectionString + "/Apps/SoftHub/appcast.xml", new Ed25519Checker(SecurityMode.Unsafe)) { UIFactory = uiFactory, RelaunchAfterUpdate = false, CustomInstallerArguments = "", ShowsUIOnMainThread = true, LogWriter = new LogWriter(true) }.StartLoop(true, true);
 
             if (GlobalInfoHolder.HasInternetConnection)
             {

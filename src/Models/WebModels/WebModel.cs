@@ -11,7 +11,7 @@ namespace Soft_Hub.Models.WebModels
 {
     internal static class WebModel
     {
-        public const string FIRST_PATH_PART = "https://app-server.example/SoftHub";
+        public static readonly string FIRST_PATH_PART = System.Configuration.ConfigurationManager.ConnectionStrings["ServerPath"].ConnectionString;
 
         public static async Task<bool> CheckDevKeyAsync(string devKey)
         {

@@ -159,7 +159,7 @@ namespace Soft_Hub.ViewModels.OtherViewModels
         {
             if (GlobalInfoHolder.HasInternetConnection)
             {
-                LogoImage = await WebHelper.DownloadImageAsync("https://downloads.example/SoftHub/Images/SoftHub/logo.png");
+                LogoImage = await WebHelper.DownloadImageAsync(System.Configuration.ConfigurationManager.ConnectionStrings["DownloadsPath"].ConnectionString + "/Images/SoftHub/logo.png");
             }
         }
 
