@@ -53,14 +53,22 @@ namespace Soft_Hub.Models.Classes
         /// Ссылка на логотип
         /// </summary>
         public string ImageLink { get; set; }
+    }
 
+    /// <summary>
+    /// Загрузка логотипа продукта. Newtonsoft reads the signature of every instance method of the
+    /// classes it fills, so the method that names a WPF type stays outside ProductClass.
+    /// </summary>
+    internal static class ProductClassExtensions
+    {
         /// <summary>
         /// Загрузить логотип
         /// </summary>
+        /// <param name="product">Продукт</param>
         /// <returns></returns>
-        internal Task<BitmapImage> GetImage()
+        internal static Task<BitmapImage> GetImage(this ProductClass product)
         {
-            return WebHelper.DownloadImageAsync(ImageLink);
+            return WebHelper.DownloadImageAsync(product.ImageLink);
         }
     }
 }
