@@ -59,11 +59,6 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ActivateViewModels
         /// <param name="parameter"></param>
         private async void OnTakeKeyCommand(object parameter)
         {
-            if (!TakeKeyButtonEnabled)
-            {
-                return;
-            }
-
             if (await ServerModel.TryToUpdateKey(currentProduct, CurrentLicenseClass.Key))
             {
                 MessageBoxFactory.Show("Ключ перенесен на этот компьютер", "info.png");
