@@ -26,7 +26,7 @@ namespace NetSparkleUpdater
 
         private readonly string appcastUrl;
         private Dispatcher uiDispatcher;
-        private Timer loopTimer;
+        private static Timer loopTimer;
 
         public UIFactory UIFactory { get; set; }
         public bool RelaunchAfterUpdate { get; set; }

@@ -49,7 +49,7 @@ namespace Soft_Hub.Tests
 
             Assert.Equal(new[] { "CodeEditor", "ModelStudio", "DriverPack" }, products.Select(p => p.Name));
             var licensed = products[1];
-            Assert.Equal(("Model Studio", "2.0.1", 1, 0, "\\ModelStudio.exe"),
+            Assert.Equal(("Model Studio", "2.0.1", 1, 0, "\\ModelStudio.cmd"),
                 (licensed.TitleName, licensed.LatestVersion, licensed.LicenseRequired, licensed.Installable, licensed.ExecPath));
             Assert.Equal(1, products[2].Installable);
         }
