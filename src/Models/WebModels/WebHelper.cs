@@ -22,8 +22,9 @@ namespace Soft_Hub.Models.WebModels
         {
             try
             {
-                WebClient client = new WebClient();
-                byte[] imgBytes = await client.DownloadDataTaskAsync(link);
+                byte[] imgBytes;
+                using (WebClient client = new WebClient())
+                    imgBytes = await client.DownloadDataTaskAsync(link);
                 MemoryStream ms = new MemoryStream(imgBytes);
 
                 BitmapImage image = new BitmapImage();
@@ -147,7 +148,7 @@ namespace Soft_Hub.Models.WebModels
 
         private void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            int percentage = (int)((float)e.BytesReceived / (float)e.TotalBytesToReceive * 100);
+            int percentage = e.ProgressPercentage;
 
             (currentInstallSP.Children[0] as TextBlock).Text = percentage.ToString();
             (currentInstallSP.Children[1] as ProgressBar).Value = percentage;

@@ -1,5 +1,6 @@
 using Soft_Hub.Models.Classes;
 using Soft_Hub.Models.Helpers;
+using Soft_Hub.Models.Logger;
 using Soft_Hub.Models.OtherModels;
 using Soft_Hub.Models.Settings;
 using Soft_Hub.ViewModels.Base;
@@ -262,7 +263,7 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                     System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog();
                     string temp = (string)SettingsHelper.CurrentSettings[productName + "_folder"];
                     if (!string.IsNullOrEmpty(temp))
-                        fbd.SelectedPath = temp;
+                        fbd.SelectedPath = Path.GetDirectoryName(temp);
                     if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         string installPath = fbd.SelectedPath;
@@ -288,10 +289,21 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                     ProgressBarText = args.ProgressPercentage.ToString();
                     ProgressBarValue = args.ProgressPercentage;
                 };
-                await downloader.InstallAppAsync(CurrentProductClass.DownloadLink, installFolder + "\\downloadedFromSoftHub.rar");
-                ProgressBarText = "~";
-                ProgressBarValue = 100;
-                await CommonHelper.UnRarFileAsync(installFolder, "\\downloadedFromSoftHub.rar");
+                try
+                {
+                    await downloader.InstallAppAsync(CurrentProductClass.DownloadLink, installFolder + "\\downloadedFromSoftHub.rar");
+                    ProgressBarText = "~";
+                    ProgressBarValue = 100;
+                    await CommonHelper.UnRarFileAsync(installFolder, "\\downloadedFromSoftHub.rar");
+                }
+                catch (Exception e)
+                {
+                    InsideLoggerHolder.NewLogText = $"Exception while installing {productName}:";
+                    InsideLoggerHolder.NewLogText = $"{e}";
+                    MessageBox.Show("Не удалось установить программу", "Установка");
+                    OnSettingsChanged(null, EventArgs.Empty);
+                    return;
+                }
                 ProgressBarSPVisibility = Visibility.Collapsed;
 
                 SettingsHelper.CurrentSettings[productName + "_version"] = CurrentProductClass.LatestVersion;
@@ -324,6 +336,8 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                         WorkingDirectory = Path.GetDirectoryName(productExecPath),
                     };
                     Process process = Process.Start(startInfo);
+                    process.BeginOutputReadLine();
+                    process.BeginErrorReadLine();
                 }
             }
         }
@@ -340,7 +354,17 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
             if (!string.IsNullOrEmpty(productExecPath))
                 if (MessageBox.Show("Вы действительно хотите удалить программу?", "Удаление", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    CommonHelper.DeleteEverythingUnderDirectory(productPath);
+                    try
+                    {
+                        CommonHelper.DeleteEverythingUnderDirectory(productPath);
+                    }
+                    catch (Exception e)
+                    {
+                        InsideLoggerHolder.NewLogText = $"Exception while uninstalling {productName}:";
+                        InsideLoggerHolder.NewLogText = $"{e}";
+                        MessageBox.Show("Не удалось удалить программу, возможно, она запущена", "Удаление");
+                        return;
+                    }
                     SettingsHelper.CurrentSettings[productName + "_version"] = null;
                     SettingsHelper.CurrentSettings[productName + "_exec_file"] = null;
                     OnSettingsChanged(null, EventArgs.Empty);
@@ -367,7 +391,18 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                 UpdateButtonEnabled = false;
                 if (!string.IsNullOrEmpty(productExecPath))
                 {
-                    CommonHelper.DeleteEverythingUnderDirectory(productPath);
+                    try
+                    {
+                        CommonHelper.DeleteEverythingUnderDirectory(productPath);
+                    }
+                    catch (Exception e)
+                    {
+                        InsideLoggerHolder.NewLogText = $"Exception while updating {productName}:";
+                        InsideLoggerHolder.NewLogText = $"{e}";
+                        MessageBox.Show("Не удалось обновить программу, возможно, она запущена", "Обновление");
+                        OnSettingsChanged(null, EventArgs.Empty);
+                        return;
+                    }
                     Directory.CreateDirectory(productPath);
                     await InstallAppAsync(true);
                     SettingsHelper.CurrentSettings[productName + "_version"] = CurrentProductClass.LatestVersion;
