@@ -67,10 +67,9 @@ namespace Soft_Hub.Models.WebModels
                     string productName = key.Substring(0, key.Length - 7);
                     // Each cached product needs a matching "<name>_version" entry; if the entry is
                     // absent the indexer lookup fails.
-                    var newPrductClass = new ProductClass { Name = productName, TitleName = productName, LatestVersion = (string)SettingsHelper.CurrentSettings[productName + "_version"] };
                     // The offline list is stored in the cache, so later calls keep returning it
                     // even after the connection comes back.
-                    products.Add(newPrductClass);
+                    products.Add(new ProductClass { Name = productName, TitleName = productName, LatestVersion = (string)SettingsHelper.CurrentSettings[productName + "_version"] });
                 }
             }
 

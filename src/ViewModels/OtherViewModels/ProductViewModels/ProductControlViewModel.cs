@@ -451,8 +451,7 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                 string productVersion = (string)SettingsHelper.CurrentSettings[CurrentProductClass.Name + "_version"];
                 if (!string.IsNullOrEmpty(productVersion))
                 {
-                    string productLatestVersion = CurrentProductClass.LatestVersion;
-                    if (productLatestVersion != productVersion)
+                    if (CurrentProductClass.LatestVersion != productVersion)
                     {
                         UpdateButtonEnabled = true;
                         StartButtonEnabled = false;

@@ -24,7 +24,7 @@ namespace Soft_Hub.Views.OtherViews.ActivateViews
             {
                 // Late binding avoids tying this page to one view model type; any DataContext
                 // without a SecurePassword property throws at run time.
-                dynamic dynamicDataContext = DataContext as dynamic;
+                dynamic dynamicDataContext = DataContext;
                 dynamicDataContext.SecurePassword = (sender as PasswordBox).SecurePassword;
             }
         }
