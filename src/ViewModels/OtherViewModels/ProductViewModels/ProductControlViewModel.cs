@@ -261,9 +261,9 @@ namespace Soft_Hub.ViewModels.OtherViewModels.ProductViewModels
                     }
 
                     System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog();
-                    string temp = (string)SettingsHelper.CurrentSettings[productName + "_folder"];
-                    if (!string.IsNullOrEmpty(temp))
-                        fbd.SelectedPath = Path.GetDirectoryName(temp);
+                    string savedFolder = (string)SettingsHelper.CurrentSettings[productName + "_folder"];
+                    if (!string.IsNullOrEmpty(savedFolder))
+                        fbd.SelectedPath = Path.GetDirectoryName(savedFolder);
                     if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         string installPath = fbd.SelectedPath;
